@@ -551,8 +551,12 @@ namespace Communication
                 {
                     m_RecvDataList.Clear();
                 }
+                // Read only what is waiting: under Mono a read of 0 bytes blocks until data comes.
                 byte[] recv_buffer = new byte[m_SerialPort.BytesToRead];
-                m_SerialPort.Read(recv_buffer, 0, recv_buffer.Length);
+                if (recv_buffer.Length > 0)
+                {
+                    m_SerialPort.Read(recv_buffer, 0, recv_buffer.Length);
+                }
                 for (int i = 0; i < recv_buffer.Length; i++)
                 {
                     m_RecvDataList.Add(recv_buffer[i]);
@@ -666,14 +670,14 @@ namespace Communication
                 return packLen;
 
             byte ctrl_len = pack_data[2];
-            byte total_len = 0;
+            int total_len = 0;
 
             total_len += 3; // heads + length
             total_len += ctrl_len;
             total_len += 1; // check_sum
 
-            // A packet longer than 32 bytes is rejected. Because of this cap, ctrl_len + 4 can
-            // never wrap the byte.
+            // A packet longer than 32 bytes is rejected. The sum is an int, so a length byte near
+            // 255 cannot wrap it past this cap.
             if (total_len > pack_data.Length || total_len > 32)
                 return packLen;
 
@@ -684,7 +688,7 @@ namespace Communication
 
             if (check_sum == calc_sum)
             {
-                packLen = total_len;
+                packLen = (byte)total_len;
                 return packLen;
             }
             else
@@ -701,7 +705,7 @@ namespace Communication
             byte cmdLen = pack_buffer[2];
 
             // One extra byte is allocated so that cmd_buffer[16] can be set to 0 for 16-byte
-            // payloads. ASCII.GetString still includes that byte in the string.
+            // payloads. The serial number is taken from the payload bytes only.
             byte[] cmd_buffer = new byte[cmdLen + 1];
             Array.Copy(pack_buffer, 3, cmd_buffer, 0, cmdLen);
             if (cmdLen == 8)
@@ -716,7 +720,7 @@ namespace Communication
                 cmd_buffer[16] = 0;
                 if (m_FlagCheckSN)
                 {
-                    m_SNStr = System.Text.Encoding.ASCII.GetString(cmd_buffer);
+                    m_SNStr = System.Text.Encoding.ASCII.GetString(cmd_buffer, 0, cmdLen);
                     m_SNStr = m_SNStr.ToUpper();
                     m_FlagCheckSN = false;
                 }
