@@ -230,8 +230,6 @@ namespace VirtualEsc
                 {
                     string[] fields = Encoding.ASCII.GetString(data).Split('\0');
                     size = int.Parse(fields[1].Split(' ')[0]);
-                    eot_seen = false;
-                    file.Clear();
                     expected = 1;
                     Send((byte)'C');
                 }

@@ -43,6 +43,17 @@ namespace IAP.Tests
         }
 
         /// <summary>
+        /// Communication as mainForm sets it up, on the program's end of the pair.
+        /// </summary>
+        public Communication.Communication Connect()
+        {
+            Communication.Communication communication = new Communication.Communication();
+            communication.InitSerialPort();
+            communication.SetSerialPortName(AppPort);
+            return communication;
+        }
+
+        /// <summary>
         /// True while this process still has the program's end of the pair open.
         /// </summary>
         public bool AppPortHeldOpen()

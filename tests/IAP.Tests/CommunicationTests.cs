@@ -9,37 +9,28 @@ namespace IAP.Tests
 {
     public class CommunicationTests
     {
-        static Communication.Communication Connect(Bench bench)
+        /// <summary>
+        /// The software version, hardware and motor type texts from a controller with these settings.
+        /// </summary>
+        static string[] QueryVersion(params string[] esc_args)
         {
-            Communication.Communication communication = new Communication.Communication();
-            communication.InitSerialPort();
-            communication.SetSerialPortName(bench.AppPort);
-            return communication;
+            using (Bench bench = new Bench(esc_args))
+            {
+                Communication.Communication communication = bench.Connect();
+                communication.OpenSerialPort();
+                communication.QueryVersionInfo();
+                communication.CloseSerialPort();
+                return new[] { communication.GetAppVersion(), communication.GetHWVersion(), communication.GetMotorType() };
+            }
         }
 
         [Fact]
         public void VersionQueryNamesKnownAndUnknownTypes()
         {
-            using (Bench bench = new Bench("--version", "0x0412", "--motor", "133", "--hwid", "0x500"))
-            {
-                Communication.Communication communication = Connect(bench);
-                communication.OpenSerialPort();
-                communication.QueryVersionInfo();
-                communication.CloseSerialPort();
-                Assert.Equal("V4.18  (0x412)", communication.GetAppVersion());
-                Assert.Equal("T18_75KV  (133)", communication.GetMotorType());
-                Assert.Equal("SE14200  (0x500)", communication.GetHWVersion());
-            }
-            using (Bench bench = new Bench("--version", "0x0105", "--motor", "99", "--hwid", "0x999"))
-            {
-                Communication.Communication communication = Connect(bench);
-                communication.OpenSerialPort();
-                communication.QueryVersionInfo();
-                communication.CloseSerialPort();
-                Assert.Equal("V1.05  (0x105)", communication.GetAppVersion());
-                Assert.Equal("Unknow  (99)", communication.GetMotorType());
-                Assert.Equal("Unknow  (0x999)", communication.GetHWVersion());
-            }
+            Assert.Equal(new[] { "V4.18  (0x412)", "SE14200  (0x500)", "T18_75KV  (133)" },
+                QueryVersion("--version", "0x0412", "--motor", "133", "--hwid", "0x500"));
+            Assert.Equal(new[] { "V1.05  (0x105)", "Unknow  (0x999)", "Unknow  (99)" },
+                QueryVersion("--version", "0x0105", "--motor", "99", "--hwid", "0x999"));
         }
 
         [Fact]
@@ -47,7 +38,7 @@ namespace IAP.Tests
         {
             using (Bench bench = new Bench("--sn", "ab12cd34ef56gh78", "--faults", "1,2,3,4,5,6,7,8,0x9abc,0xdef0"))
             {
-                Communication.Communication communication = Connect(bench);
+                Communication.Communication communication = bench.Connect();
                 communication.OpenSerialPort();
                 communication.QueryVersionInfo();
                 communication.CloseSerialPort();
@@ -73,7 +64,7 @@ namespace IAP.Tests
         {
             using (Bench bench = new Bench(null))
             {
-                Communication.Communication communication = Connect(bench);
+                Communication.Communication communication = bench.Connect();
                 communication.OpenSerialPort();
                 communication.QueryVersionInfo();
                 Assert.Equal("", communication.GetAppVersion());
@@ -113,7 +104,7 @@ namespace IAP.Tests
                 });
                 answer.Start();
 
-                Communication.Communication communication = Connect(bench);
+                Communication.Communication communication = bench.Connect();
                 communication.OpenSerialPort();
                 communication.QueryErrorInfo();
                 communication.CloseSerialPort();

@@ -14,9 +14,7 @@ namespace IAP.Tests
         /// </summary>
         static bool Upgrade(Bench bench, string path, List<int> progress)
         {
-            Communication.Communication communication = new Communication.Communication();
-            communication.InitSerialPort();
-            communication.SetSerialPortName(bench.AppPort);
+            Communication.Communication communication = bench.Connect();
             object ready = null;
             ManualResetEvent ready_event = new ManualResetEvent(false);
             communication.UpgradeInfoEvent += (sender, e) => { };
@@ -78,9 +76,7 @@ namespace IAP.Tests
         {
             using (Bench bench = new Bench("--erase", "fail"))
             {
-                Communication.Communication communication = new Communication.Communication();
-                communication.InitSerialPort();
-                communication.SetSerialPortName(bench.AppPort);
+                Communication.Communication communication = bench.Connect();
                 List<string> info = new List<string>();
                 communication.UpgradeInfoEvent += (sender, e) => info.Add((string)sender);
                 communication.OpenSerialPort();
