@@ -309,7 +309,9 @@ namespace Communication
         public void QueryErrorInfo()
         {
             m_ErrorStr = "";
-            // This flag sends the next 16-byte reply to the fault-code formatter.
+            // This flag sends the next 16-byte reply to the fault-code formatter. The serial-number
+            // flag, left set by an unanswered serial-number query, is cleared so it cannot take it.
+            m_FlagCheckSN = false;
             m_FlagCheckError = true;
 
             m_SendPacketData.head1 = 0xAA;
@@ -755,7 +757,7 @@ namespace Communication
                 return packLen;
 
             byte ctrl_len = pack_data[1];
-            byte total_len = 0;
+            int total_len = 0;
 
             total_len += 2; // heads + length
             total_len += ctrl_len;
@@ -771,7 +773,7 @@ namespace Communication
 
             if (check_sum == calc_sum)
             {
-                packLen = total_len;
+                packLen = (byte)total_len;
                 return packLen;
             }
             else
