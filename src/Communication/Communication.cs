@@ -87,7 +87,7 @@ namespace Communication
         /// The low byte 0x05 is the fault query command. SetCheckErrorOffset puts a page offset in
         /// the high byte.
         /// </summary>
-        private ushort m_CheckErrorOffset = (0x05 << 0);
+        private ushort m_CheckErrorOffset = 0x05;
 
         private bool m_FlagCheckSN = false;
         private bool m_FlagCheckError = false;
@@ -223,8 +223,8 @@ namespace Communication
 
             }
 
-            string hex_ver = string.Format("  ({0:D})", m_MotorType);
-            info += hex_ver;
+            string type_code = string.Format("  ({0:D})", m_MotorType);
+            info += type_code;
 
             return info;
         }
@@ -684,9 +684,9 @@ namespace Communication
                 return packLen;
 
             byte check_sum = pack_data[total_len - 1];
-            byte[] CheckSumLen = new byte[total_len - 1];
-            Array.Copy(pack_data, CheckSumLen, CheckSumLen.Length);
-            byte calc_sum = CalcCheckSum(CheckSumLen);
+            byte[] check_data = new byte[total_len - 1];
+            Array.Copy(pack_data, check_data, check_data.Length);
+            byte calc_sum = CalcCheckSum(check_data);
 
             if (check_sum == calc_sum)
             {
@@ -767,9 +767,9 @@ namespace Communication
                 return packLen;
 
             byte check_sum = pack_data[total_len - 1];
-            byte[] CheckSumLen = new byte[total_len - 1];
-            Array.Copy(pack_data, CheckSumLen, CheckSumLen.Length);
-            byte calc_sum = CalcCheckSum(CheckSumLen);
+            byte[] check_data = new byte[total_len - 1];
+            Array.Copy(pack_data, check_data, check_data.Length);
+            byte calc_sum = CalcCheckSum(check_data);
 
             if (check_sum == calc_sum)
             {
@@ -826,7 +826,7 @@ namespace Communication
 
         /// <summary>
         /// Sums bytes from index 3 onward, skipping the header and length. The byte overflows
-        /// modulo 256 by design, so the mask has no effect.
+        /// modulo 256 by design.
         /// </summary>
         private byte CalcCheckSum(byte[] pack_buffer)
         {
@@ -835,7 +835,6 @@ namespace Communication
             {
                 sum += pack_buffer[i];
             }
-            sum = (byte)(sum & 0xFF);
             return sum;
         }
     }
