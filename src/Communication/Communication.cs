@@ -75,7 +75,7 @@ namespace Communication
     {
 
         public event EventHandler UpgradeInfoEvent;
-        public event EventHandler ReadForDownloadFileEvent;
+        public event EventHandler ReadyForDownloadFileEvent;
 
         private SerialPort m_SerialPort = new SerialPort();
         private Thread m_SerialThread;
@@ -654,7 +654,7 @@ namespace Communication
             {
                 SetUpgradeState(UpgradeState.UPGRADE_UNINITIALIZED);
                 // Throws if no handler is subscribed.
-                ReadForDownloadFileEvent(true , new EventArgs());
+                ReadyForDownloadFileEvent(true , new EventArgs());
             }
         }
 

@@ -25,7 +25,7 @@ namespace IAP
             // These handlers are subscribed before the controls exist, so Communication must not
             // raise either event during construction.
             m_Communication.UpgradeInfoEvent += (RefreshFeedbackInfoEvent);
-            m_Communication.ReadForDownloadFileEvent += (StartDownloadEvent);
+            m_Communication.ReadyForDownloadFileEvent += (StartDownloadEvent);
 
             InitializeComponent();
         }
@@ -176,7 +176,7 @@ namespace IAP
 
         /// <summary>
         /// The transfer does not start here. A true result from StartUpdate leaves the port open
-        /// and the buttons disabled, and the file is sent only when ReadForDownloadFileEvent fires.
+        /// and the buttons disabled, and the file is sent only when ReadyForDownloadFileEvent fires.
         /// </summary>
         private void UpdateButton_Click(object sender, EventArgs e)
         {

@@ -18,7 +18,7 @@ namespace IAP.Tests
             object ready = null;
             ManualResetEvent ready_event = new ManualResetEvent(false);
             communication.UpgradeInfoEvent += (sender, e) => { };
-            communication.ReadForDownloadFileEvent += (sender, e) => { ready = sender; ready_event.Set(); };
+            communication.ReadyForDownloadFileEvent += (sender, e) => { ready = sender; ready_event.Set(); };
             communication.OpenSerialPort();
             Assert.True(communication.StartUpdate());
             Assert.True(ready_event.WaitOne(5000));
