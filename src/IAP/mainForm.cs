@@ -62,7 +62,7 @@ namespace IAP
 
             if (choose_file_dialog.ShowDialog() == DialogResult.OK)
             {
-                m_FilePathTextBox.Text = choose_file_dialog.FileName.ToString();
+                m_FilePathTextBox.Text = choose_file_dialog.FileName;
                 m_ChooseFileFlag = true;
             }
         }
@@ -285,7 +285,7 @@ namespace IAP
             // Each upgrade gets a new Ymodem instance, so handlers are never attached twice to the
             // same object. It opens the selected port by name at 115200 baud on the worker thread.
             m_Ymodem = new Ymodem.Ymodem();
-            m_Ymodem.Path = m_FilePathTextBox.Text.ToString();
+            m_Ymodem.Path = m_FilePathTextBox.Text;
             m_Ymodem.PortName = m_SerialPortComboBox.SelectedItem.ToString();
             m_Ymodem.BaudRate = 115200;
             m_Ymodem.NowDownloadProgressEvent += (NowDownloadProgressEvent);
@@ -377,7 +377,7 @@ namespace IAP
 
         #endregion
 
-        #region 故障后短电机发送开关
+        #region 故障查询偏移
         /// <summary>
         /// byte.Parse accepts only 0 to 255. Empty text while typing, or any other value, throws
         /// and shows the message, and the previous offset is kept.
