@@ -678,8 +678,7 @@ namespace Communication
             total_len += ctrl_len;
             total_len += 1; // check_sum
 
-            // A packet longer than 32 bytes is rejected. The sum is an int, so a length byte near
-            // 255 cannot wrap it past this cap.
+            // A packet longer than 32 bytes is rejected.
             if (total_len > pack_data.Length || total_len > 32)
                 return packLen;
 
